@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Adds 50 resources to its team every 20 seconds and shows a floating label.
+/// </summary>
+public class Farm : Building
+{
+	GameObject text;
+	Transform canvas;
+	const int toGenerate = 50;
+
+	void Awake()
+	{
+		SetStats();
+	}
+
+	void Start()
+	{
+		base.Start();
+		type = BuildingType.Farm;
+		text = Resources.Load<GameObject>("OtherPrefabs/FarmTextParent");
+		canvas = transform.Find("Canvas");
+		// The first payout comes 20 seconds after placement, not at once.
+		InvokeRepeating("MakeResources", 20.0f, 20.0f);
+	}
+
+	void Update()
+	{
+		base.Update();
+		canvas.LookAt(GameMaster.currentCamera.transform.position);
+	}
+
+	void MakeResources()
+	{
+		coreController.GetComponent<StrategicData>().resources += toGenerate;
+		var tempText = Instantiate(text, canvas);
+		tempText.GetComponentInChildren<Text>().color = Color.white;
+		tempText.GetComponentInChildren<Text>().text = "+" + toGenerate;
+		// The label is removed just before a second passes.
+		Destroy(tempText, 0.95f);
+	}
+
+	/// <summary>
+	/// A farm costs 200 and pays back after four payouts, 80 seconds.
+	/// </summary>
+	public override void SetStats()
+	{
+		List<BaseStat> stats;
+		var temp = new List<BaseStat>();
+		temp.Add(new BaseStat(0, "Armour"));
+		temp.Add(new BaseStat(500, "Health"));
+		temp.Add(new BaseStat(0, "Speed"));
+		temp.Add(new BaseStat(25, "HealRate"));
+		temp.Add(new BaseStat(200, "Cost"));
+		temp.Add(new BaseStat(10, "BuildingTime"));
+		temp.Add(new BaseStat(20, "Exp"));
+		stats = temp;
+		GetComponent<Stats>().SetStats(stats);
+	}
+}

@@ -344,9 +344,9 @@ public class GameMaster : MonoBehaviour
 	public static void PointStrategicCameraTowards (Transform target)
 	{
 		float newX, newZ, hypotenuse, adjacentSide;
-		// Cos takes radians while eulerAngles.x is in degrees, so this line differs from the two
-		// below that convert.
-		hypotenuse = strategicCamera.transform.position.y / Mathf.Cos(strategicCamera.transform.rotation.eulerAngles.x);
+		// Cos takes radians while eulerAngles.x is in degrees, so this line converts as the two
+		// below do.
+		hypotenuse = strategicCamera.transform.position.y / Mathf.Cos(0.017453292f * strategicCamera.transform.rotation.eulerAngles.x);
 		adjacentSide = Mathf.Sqrt(Mathf.Pow(hypotenuse, 2) - Mathf.Pow(strategicCamera.transform.position.y, 2));
 		// Moves the camera in the ground plane so that, along its yaw, it sits adjacentSide behind
 		// the target; 0.017453292 converts degrees to radians.

@@ -1,0 +1,78 @@
+// A stand-in for the Unity engine: uGUI buttons, sliders, texts and images, and UnityEvent.
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T>(T arg);
+
+	public class UnityEvent
+	{
+		readonly List<UnityAction> listeners = new List<UnityAction>();
+		public void AddListener(UnityAction call) => listeners.Add(call);
+		public void RemoveListener(UnityAction call) => listeners.Remove(call);
+		public void RemoveAllListeners() => listeners.Clear();
+		public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+	}
+
+	public class UnityEvent<T>
+	{
+		readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
+		public void AddListener(UnityAction<T> call) => listeners.Add(call);
+		public void Invoke(T arg) { foreach (var l in listeners.ToArray()) l(arg); }
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : Behaviour
+	{
+		public Color color = Color.white;
+		public RectTransform rectTransform => transform as RectTransform;
+	}
+
+	public class Text : Graphic
+	{
+		public string text = "";
+		public int fontSize = 14;
+	}
+
+	public class Image : Graphic { }
+
+	public class Selectable : Behaviour
+	{
+		public bool interactable = true;
+	}
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent { }
+		[System.NonSerialized] ButtonClickedEvent clicked = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get => clicked; set => clicked = value; }
+	}
+
+	/// <summary>Its value is kept between minValue and maxValue.</summary>
+	public class Slider : Selectable
+	{
+		float current;
+		public float minValue;
+		public float maxValue = 1;
+		public bool wholeNumbers;
+		public class SliderEvent : UnityEvent<float> { }
+		[System.NonSerialized] SliderEvent changed = new SliderEvent();
+		public SliderEvent onValueChanged { get => changed; set => changed = value; }
+
+		public float value
+		{
+			get => Mathf.Clamp(current, minValue, maxValue);
+			set
+			{
+				float v = Mathf.Clamp(value, minValue, maxValue);
+				if (v == current) return;
+				current = v;
+				changed.Invoke(v);
+			}
+		}
+	}
+}

@@ -254,7 +254,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void LogException(string where, Exception e) =>
+		internal static void LogException(string where, Exception e) =>
 			Print($"Exception in {where}: {e.GetType().Name}: {e.Message} {e.StackTrace?.Split('\n').FirstOrDefault()?.Trim()}");
 
 		// Invoke

@@ -100,11 +100,12 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
+		/// <summary>Self always, then the active children, depth-first in child order.</summary>
 		static void Gather<T>(GameObject go, bool includeInactive, List<T> result)
 		{
-			if (!includeInactive && !go.activeInHierarchy) return;
 			result.AddRange(go.GetComponents<T>());
-			foreach (var child in go.transform.children.ToList()) Gather(child.gameObject, includeInactive, result);
+			foreach (var child in go.transform.children.ToList())
+				if (includeInactive || child.gameObject.activeSelf) Gather(child.gameObject, includeInactive, result);
 		}
 
 		public T GetComponentInParent<T>()

@@ -13,7 +13,14 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call) => listeners.Add(call);
 		public void RemoveListener(UnityAction call) => listeners.Remove(call);
 		public void RemoveAllListeners() => listeners.Clear();
-		public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+		public void Invoke()
+		{
+			foreach (var l in listeners.ToArray())
+			{
+				try { l(); }
+				catch (System.Exception e) { Engine.LogException(l.Method.DeclaringType?.Name + "." + l.Method.Name, e); }
+			}
+		}
 	}
 
 	public class UnityEvent<T>

@@ -1,0 +1,36 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The stand-in's engine is one static scene: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Builds the opening scene with the host's code and drives it as the host does.</summary>
+public static class TestScene
+{
+	/// <summary>The opening scene after its first frame (GameMaster.Start), with no match.</summary>
+	public static void Open()
+	{
+		OpeningScene.Build();
+		Host.Frames(1);
+	}
+
+	/// <summary>A match started with Play and run for a second.</summary>
+	public static void Play()
+	{
+		Open();
+		Host.Button("Play");
+		Host.Wait(1);
+	}
+
+	public static StrategicData Agent(int team) =>
+		Object.FindObjectsOfType<StrategicData>().First(s => s.team == team);
+
+	public static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
+
+	/// <summary>The screen point of a world position, as the player would click it.</summary>
+	public static Vector3 Screen(Vector3 world) => Camera.main.WorldToScreenPoint(world);
+
+	/// <summary>No exception was logged.</summary>
+	public static void NoErrors() => Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Exception"));
+}

@@ -248,6 +248,7 @@ public class GameMaster : MonoBehaviour
 				Destroy (go);
             }
         }
+		agents.Clear ();
 		gameOverMenu.SetActive (false);
 		Time.timeScale = 1;
 		Play ();

@@ -58,6 +58,7 @@ public static class Host
 			case "click": Click(0, F(w[1]), F(w[2])); break;
 			case "rclick": Click(1, F(w[1]), F(w[2])); break;
 			case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
+			case "slider": Slider(F(w[1])); break;
 			case "mouse": Input.SetMousePosition(new Vector3(F(w[1]), F(w[2]), 0)); Frames(1); break;
 			case "scroll": Input.SetScroll(new Vector2(0, F(w[1]))); Frames(1); break;
 			case "wait": Wait(F(w[1])); break;
@@ -74,6 +75,15 @@ public static class Host
 			.FirstOrDefault(b => b != null && b.GetComponentInChildren<Text>()?.text == label);
 		if (button == null) throw new ArgumentException("no active button " + label);
 		button.onClick.Invoke();
+		Frames(1);
+	}
+
+	/// <summary>Sets the active slider's value, as dragging its handle there would.</summary>
+	public static void Slider(float value)
+	{
+		var slider = Engine.AllSceneObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Slider>()).FirstOrDefault(s => s != null);
+		if (slider == null) throw new ArgumentException("no active slider");
+		slider.value = value;
 		Frames(1);
 	}
 
@@ -131,6 +141,8 @@ public static class Host
 			sb.AppendLine("text " + text.name + " " + Q(text.text) + (text.transform.root.tag == "Unit" || text.transform.root.tag == "Building" ? "" : " at " + V(text.transform.position)));
 		foreach (var d in GUI.Drawn.Where(d => !(d.kind == "box" && string.IsNullOrEmpty(d.text))))
 			sb.AppendLine("gui " + d.kind + " " + R(d.rect) + " " + Q(d.text));
+		foreach (var audio in all.Select(g => g.GetComponent<AudioSource>()).Where(a => a != null))
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "audio {0} volume {1:0.00}", audio.name, audio.volume));
 		var camera = Camera.main;
 		if (camera != null) sb.AppendLine("camera " + camera.name + " at " + V(camera.transform.position) + " facing " + V(camera.transform.eulerAngles));
 		foreach (var go in Engine.Roots().Where(g => g.activeInHierarchy && (g.tag == "Unit" || g.tag == "Building" || g.tag == "LootBox")))

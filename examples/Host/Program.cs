@@ -133,7 +133,7 @@ public static class Host
 			sb.AppendLine("gui " + d.kind + " " + R(d.rect) + " " + Q(d.text));
 		var camera = Camera.main;
 		if (camera != null) sb.AppendLine("camera " + camera.name + " at " + V(camera.transform.position) + " facing " + V(camera.transform.eulerAngles));
-		foreach (var go in Engine.Roots().Where(g => g.activeInHierarchy && (g.tag == "Unit" || g.tag == "Building" || g.tag == "LootBox")))
+		foreach (var go in Engine.Roots().Where(g => g.activeInHierarchy && (g.tag == "Unit" || g.tag == "Building" || g.tag == "LootBox" || g.tag == "Outline")))
 		{
 			sb.Append(go.tag.ToLower() + " " + go.name);
 			var cf = go.GetComponent<CommonFunctions>();
@@ -145,6 +145,8 @@ public static class Host
 			var level = go.transform.Find("LevelCanvas")?.Find("LevelSlider")?.Find("Level")?.GetComponent<Text>();
 			if (level != null && level.text != "") sb.Append(" " + Q(level.text));
 			if (go.GetComponent<PlayerControls>()?.marked == true) sb.Append(" selected");
+			var tint = go.tag == "Outline" ? go.GetComponent<Renderer>().material.color : default;
+			if (go.tag == "Outline") sb.Append(" color " + V(new Vector3(tint.r, tint.g, tint.b)));
 			sb.Append(" at " + V(go.transform.position));
 			if (camera != null)
 			{

@@ -193,7 +193,9 @@ namespace UnityEngine
 		/// <summary>Sends OnTriggerEnter/OnTriggerExit for pairs that began or stopped touching since the last frame.</summary>
 		internal static void UpdateTriggers()
 		{
-			var all = Colliders().Where(c => !(c is TerrainCollider)).ToList();
+			// An object made during the frame joins once its scripts have started: in Unity its Start
+			// comes before the next physics step (Tower.Start makes the list OnTriggerEnter fills).
+			var all = Colliders().Where(c => !(c is TerrainCollider) && !c.gameObject.components.OfType<MonoBehaviour>().Any(m => m.enabled && !m.started)).ToList();
 			var now = new HashSet<(Collider, Collider)>();
 			var sorted = all.Select(c => (c, min: c.WorldCenter.x - c.Extents.x, max: c.WorldCenter.x + c.Extents.x)).OrderBy(t => t.min).ToList();
 			for (int i = 0; i < sorted.Count; i++)

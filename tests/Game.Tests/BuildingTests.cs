@@ -105,17 +105,26 @@ public class BuildingTests
 		TestScene.Play();
 		var sd = TestScene.Agent(1);
 		var farm = Place("Farm", sd.buildings[0].transform.position + new Vector3(15, 0, 0));
-		var monster = TestScene.All<Monster>().First();
-		Place("Tower", monster.transform.position + new Vector3(5, 0, 0));
-		Host.Wait(2.1f);
-		Assert.Contains(TestScene.All<Monster>(), m => m.GetComponent<Healthbar>().value == 75);
-		Assert.Contains(TestScene.All<Arrow>(), a => a.name == "BasicArrow(Clone)");
-		Host.Wait(18);
-		Assert.Equal(1050, sd.resources);
+		float paid = Time.time + 20;
+		// A tower raised by a worker, as Worker.FinishBuilding raises it, with a monster led near it.
+		var worker = Object.Instantiate(Resources.Load<GameObject>("Units/Worker"), farm.transform.position + new Vector3(0, 0, 20), Quaternion.identity).GetComponent<Worker>();
+		worker.coreController = sd.gameObject; worker.team = 1; worker.agent = sd.agent; worker.SetPlayerOrAI(true);
+		Host.Frames(1);
+		worker.toBuild = Resources.Load<GameObject>("Buildings/Tower");
+		worker.SetBuildingSite(worker.transform.position);
+		Host.Frames(2);
+		var monster = TestScene.All<Monster>()[0];
+		monster.startingPoint = monster.transform.position = worker.transform.position + new Vector3(12, 0, 0);
+		for (int i = 0; i < 1000 && TestScene.All<Arrow>().Length == 0; i++) Host.Frames(1);
+		Assert.Single(TestScene.All<Tower>());
+		Assert.Equal(100 - (30 - 5), monster.GetComponent<Healthbar>().value);
+		Assert.Equal(800, sd.resources);
+		Host.Wait(paid + 0.1f - Time.time);
+		Assert.Equal(850, sd.resources);
 		Assert.Contains("\"+50\"", Host.Show());
 		ClickAt(farm.transform.position);
 		ClickIcon("DestroyBuilding");
-		Assert.Equal(1116, sd.resources);
+		Assert.Equal(850 + 66, sd.resources);
 		Assert.True(farm == null);
 		TestScene.NoErrors();
 	}

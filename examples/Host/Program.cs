@@ -145,7 +145,7 @@ public static class Host
 			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "audio {0} volume {1:0.00}", audio.name, audio.volume));
 		var camera = Camera.main;
 		if (camera != null) sb.AppendLine("camera " + camera.name + " at " + V(camera.transform.position) + " facing " + V(camera.transform.eulerAngles));
-		foreach (var go in Engine.Roots().Where(g => g.activeInHierarchy && (g.tag == "Unit" || g.tag == "Building" || g.tag == "LootBox")))
+		foreach (var go in Engine.Roots().Where(g => g.activeInHierarchy && (g.tag == "Unit" || g.tag == "Building" || g.tag == "LootBox" || g.tag == "Outline")))
 		{
 			sb.Append(go.tag.ToLower() + " " + go.name);
 			var cf = go.GetComponent<CommonFunctions>();
@@ -157,6 +157,8 @@ public static class Host
 			var level = go.transform.Find("LevelCanvas")?.Find("LevelSlider")?.Find("Level")?.GetComponent<Text>();
 			if (level != null && level.text != "") sb.Append(" " + Q(level.text));
 			if (go.GetComponent<PlayerControls>()?.marked == true) sb.Append(" selected");
+			var tint = go.tag == "Outline" ? go.GetComponent<Renderer>().material.color : default;
+			if (go.tag == "Outline") sb.Append(" color " + V(new Vector3(tint.r, tint.g, tint.b)));
 			sb.Append(" at " + V(go.transform.position));
 			if (camera != null)
 			{

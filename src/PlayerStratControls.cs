@@ -185,6 +185,10 @@ public class PlayerStratControls : Player {
             // Converted to IMGUI coordinates (y down) so it can be tested against the Rect fields
             // used in OnGUI.
             mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+            // Set on the press itself: OnGUI comes after the Updates that read it.
+            if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1)) {
+                menuClicked = Contains(menuArea, mousePos);
+            }
             if (strategicModeActive) {
                 // Order matters: the press records upperLeftCorner, the held button tracks
                 // lowerRightCorner, and the release reads both before resetting them.

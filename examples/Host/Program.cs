@@ -153,6 +153,8 @@ public static class Host
 			}
 			sb.AppendLine();
 		}
+		foreach (var go in Engine.Roots().Where(g => g.activeInHierarchy && g.GetComponent<ParticleSystem>() != null))
+			sb.AppendLine("effect " + go.name + " at " + V(go.transform.position));
 		return sb.ToString();
 	}
 }

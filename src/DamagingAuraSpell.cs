@@ -51,8 +51,9 @@ public class DamagingAuraSpell : MonoBehaviour
 	private void OnTriggerEnter(Collider other)
 	{
 		Transform otherTransform = other.transform.root;
-		// Only root objects tagged Unit that CompareTeams accepts against the caster are added.
-		if(otherTransform.tag == "Unit" && otherTransform.GetComponent<CommonFunctions>().CompareTeams(caster))
+		// Only a solid collider (not an aggro sphere) of a root tagged Unit of another team than the
+		// caster's is added.
+		if(!other.isTrigger && otherTransform.tag == "Unit" && !otherTransform.GetComponent<CommonFunctions>().CompareTeams(caster))
 		{
 			enemies.Add(otherTransform.GetComponent<BasicUnitFunctions>());
 		}

@@ -41,8 +41,11 @@ public class RageSpellIcon : ISpellIcon, IIcon
 		if (owner.GetComponent <Manabar> ().Subtract (cost))
         {
 			owner.GetComponent <Stats> ().AddStatBonuses (stats);
-			// The timer destroys its own GameObject, so it gets a new one.
-			new GameObject ("RageTimer").AddComponent <SpellTimer> ().StopAfterTime (this, duration);
+			// The timer destroys its own GameObject, so it gets a new one, under the caster so that
+			// it goes with a caster that dies first.
+			GameObject timer = new GameObject ("RageTimer");
+			timer.transform.SetParent (owner.transform);
+			timer.AddComponent <SpellTimer> ().StopAfterTime (this, duration);
 		}
     }
 

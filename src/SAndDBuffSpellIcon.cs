@@ -43,8 +43,11 @@ public class SAndDBuffSpellIcon : ISpellIcon, IIcon
 		if (owner.GetComponent <Manabar> ().Subtract (cost))
         {
 			owner.GetComponent <Stats> ().AddStatBonuses (stats);
-			// The timer destroys its own GameObject, so it gets a new one.
-			new GameObject ("SAndDBuffTimer").AddComponent <SpellTimer> ().StopAfterTime (this, duration);
+			// The timer destroys its own GameObject, so it gets a new one, under the caster so that
+			// it goes with a caster that dies first.
+			GameObject timer = new GameObject ("SAndDBuffTimer");
+			timer.transform.SetParent (owner.transform);
+			timer.AddComponent <SpellTimer> ().StopAfterTime (this, duration);
 		}
     }
 

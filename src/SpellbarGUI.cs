@@ -28,6 +28,19 @@ public class SpellbarGUI : Player {
         spellbar = GetComponent<Spellbar>();
     }
 
+    private void Update() {
+        // Set on the press itself: PlayerControls reads it in its Update, before OnGUI runs.
+        if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1)) {
+            clicked = false;
+            for (int i = 0; i < 10; i++) {
+                var rect = new Rect(barX + i * barLength / 10, Screen.height * 0.84f, barLength / 10, barLength / 10);
+                if (draw && spellbar.slots[i] != null && rect.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y))) {
+                    clicked = true;
+                }
+            }
+        }
+    }
+
     private void OnGUI() {
         if (draw) {
             DrawSpellBar();

@@ -161,7 +161,10 @@ public class SpellTests
 		Host.Key("UpArrow", 1);
 		Assert.InRange(Camera.main.transform.localPosition.y, 6.5f, 7.5f);
 
-		var enemy = Spawn("Worker", -100, -80, 2);
+		var enemy = Spawn("Worker", -100, -78, 2);
+		Spell(0);
+		Host.Wait(1.5f);
+		Assert.Empty(TestScene.All<Arrow>()); // a click on the spell bar is no attack
 		var at = TestScene.Screen(enemy.transform.position + Vector3.up);
 		Host.Click(0, at.x, at.y);
 		Host.Wait(1.5f);

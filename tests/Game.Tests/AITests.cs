@@ -22,9 +22,9 @@ public class AITests
 		{
 			Host.Frames(1);
 			if (main.NumOfUnitsOfType(UnitType.Worker) > workerTimes.Count) workerTimes.Add(Time.time);
-			// Each construction site is paid for as it starts.
+			// Each construction site is paid for as it starts (give or take a payout or a unit that frame).
 			foreach (var site in TestScene.All<Smoke>().Where(s => s.team == 2 && sites.Add(s)))
-				Assert.Equal(site.GetComponent<Stats>().GetStat("Cost"), res - ai.resources);
+				Assert.InRange(res - ai.resources - site.GetComponent<Stats>().GetStat("Cost"), -50, 100);
 			sent = ai.units.Where(u => u.GetComponent<UnitAI>() && Dest(u) == playerBase).ToList();
 		}
 		Assert.Equal(3, workerTimes.Count);

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public Transform transform => owner.transform;
 		public override string name { get => owner.name; set => owner.name = value; }
 		public string tag { get => owner.tag; set => owner.tag = value; }
-		public bool CompareTag(string t) => owner.tag == t;
 		public T GetComponent<T>() => owner.GetComponent<T>();
 		public Component GetComponent(Type type) => owner.GetComponent(type);
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
@@ -57,7 +56,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
 		public void CancelInvoke() => Engine.CancelInvokes(this, null);
 		public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName);
-		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
 
@@ -70,11 +68,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public sealed class Coroutine
@@ -93,12 +86,5 @@ namespace UnityEngine
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-
-	public static class Debug
-	{
-		public static void Log(object message) => Engine.Print(message?.ToString());
-		public static void LogWarning(object message) => Engine.Print(message?.ToString());
-		public static void LogError(object message) => Engine.Print(message?.ToString());
 	}
 }

@@ -265,9 +265,6 @@ namespace UnityEngine
 		internal static void CancelInvokes(MonoBehaviour owner, string method) =>
 			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-			invokes.Any(i => i.owner == (object)owner && i.method == method);
-
 		static void RunInvokes()
 		{
 			foreach (var inv in invokes.Where(i => i.time <= Time.time).OrderBy(i => i.time).ToList())
@@ -331,6 +328,5 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static void Quit() => Engine.QuitRequested = true;
-		public static bool isPlaying => true;
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public Vector2 mousePosition;
 		public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag;
 		public static Event current { get; internal set; } = new Event { type = EventType.Repaint };
-		public void Use() { }
 	}
 
 	public class Texture : Object
@@ -36,23 +35,13 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Texture2D background;
-		public Color textColor = Color.black;
 	}
 
 	public class GUIStyle
 	{
 		public GUIStyleState normal = new GUIStyleState();
 		public RectOffset border = new RectOffset();
-		public int fontSize;
-		public TextAnchor alignment;
-		public bool wordWrap;
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { normal = other.normal; border = other.border; fontSize = other.fontSize; alignment = other.alignment; }
 	}
-
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
 	public static class GUI
 	{
@@ -65,8 +54,6 @@ namespace UnityEngine
 		}
 
 		public static readonly List<Drawing> Drawn = new List<Drawing>();
-		public static Color color = Color.white;
-		public static GUISkin skin = new GUISkin();
 
 		internal static void BeginFrame()
 		{
@@ -89,17 +76,5 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) => Record("label", position, text);
 		public static void Label(Rect position, string text, GUIStyle style) => Record("label", position, text);
 		public static void DrawTexture(Rect position, Texture image) => Record("texture", position, image?.name);
-		public static void DrawTexture(Rect position, Texture image, ScaleMode mode) => Record("texture", position, image?.name);
-
-		public static bool Button(Rect position, string text)
-		{
-			Record("button", position, text);
-			return Event.current.type == EventType.MouseDown && position.Contains(Event.current.mousePosition);
-		}
-	}
-
-	public class GUISkin
-	{
-		public GUIStyle box = new GUIStyle(), label = new GUIStyle(), button = new GUIStyle();
 	}
 }

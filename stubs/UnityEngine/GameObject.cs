@@ -37,7 +37,6 @@ namespace UnityEngine
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 		internal bool InScene => !isTemplate && !destroyed;
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -124,11 +123,5 @@ namespace UnityEngine
 		{
 			foreach (var c in components.OfType<MonoBehaviour>().ToList()) Engine.Send(c, methodName, value);
 		}
-
-		public static GameObject Find(string name) => Engine.AllSceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-
-		public static GameObject FindWithTag(string tag) => Engine.AllSceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllSceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 }

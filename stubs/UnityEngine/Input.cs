@@ -28,11 +28,8 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => buttons[button];
 		public static bool GetMouseButtonDown(int button) => buttonsDown[button];
 		public static bool GetMouseButtonUp(int button) => buttonsUp[button];
-		public static bool anyKey => held.Count > 0 || Array.IndexOf(buttons, true) >= 0;
 
 		public static float GetAxis(string axis) => axis == "Mouse ScrollWheel" ? mouseScrollDelta.y * 0.1f
-			: axis == "Horizontal" ? (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1 : 0)
-			: axis == "Vertical" ? (GetKey(KeyCode.W) || GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.S) || GetKey(KeyCode.DownArrow) ? 1 : 0)
 			: 0;
 
 		// The host's side: what the user does before the next frame.
@@ -79,8 +76,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; } = Engine.FixedStep;
 		public static float timeScale { get; set; } = 1;
-		public static float fixedDeltaTime => Engine.FixedStep;
-		public static float unscaledDeltaTime => Engine.FixedStep;
 	}
 
 	public static class Screen

@@ -35,8 +35,6 @@ namespace UnityEngine
 			Engine.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-
 		public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, null, position, rotation);
@@ -67,7 +65,4 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
 		internal abstract bool Raycast(Ray ray, out float distance);
 		public abstract Vector3 ClosestPoint(Vector3 p);
 		internal abstract float Bottom { get; }
-		public Bounds bounds => new Bounds(WorldCenter, Extents * 2);
 		internal abstract Vector3 Extents { get; }
 
 		internal static bool Touch(Collider a, Collider b)
@@ -48,15 +47,6 @@ namespace UnityEngine
 			Vector3 d = a.WorldCenter - b.WorldCenter, e = a.Extents + b.Extents;
 			return Math.Abs(d.x) <= e.x && Math.Abs(d.y) <= e.y && Math.Abs(d.z) <= e.z;
 		}
-	}
-
-	public struct Bounds
-	{
-		public Vector3 center, size;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents => size / 2;
-		public Vector3 min => center - extents;
-		public Vector3 max => center + extents;
 	}
 
 	public class BoxCollider : Collider
@@ -145,14 +135,10 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool isKinematic;
-		public bool useGravity = true;
 		public float mass = 1;
 		public void AddForce(Vector3 force) => velocity += force * Engine.FixedStep / mass;
-		public void AddForce(Vector3 force, ForceMode mode) => velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? force / (mode == ForceMode.Impulse ? mass : 1) : force * Engine.FixedStep / mass;
 		void Engine.ISimulated.Step(float dt) { if (!isKinematic) transform.position += velocity * dt; }
 	}
-
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public static class Physics
 	{

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public Color color;
 		public Material(Color color) { this.color = color; name = "Material"; }
-		public Material(Material other) : this(other.color) { }
 		public bool HasProperty(string property) => property == "_Color";
 	}
 
@@ -22,7 +21,6 @@ namespace UnityEngine
 		public bool enabled = true;
 
 		public Material material { get => mat ??= new Material(color); set => mat = value; }
-		public Material sharedMaterial { get => material; set => material = value; }
 
 		internal override void CopyFrom(Component original, Func<Object, Object> remap)
 		{
@@ -78,8 +76,6 @@ namespace UnityEngine
 		public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
 		public void SetFloat(string name, float value) => floats[name] = value;
 		public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
-		public void SetTrigger(string name) => bools[name] = true;
-		public void ResetTrigger(string name) => bools[name] = false;
 
 		void Engine.ISimulated.Step(float dt)
 		{
@@ -206,18 +202,11 @@ namespace UnityEngine.AI
 	public class NavMeshAgent : Behaviour, Engine.ISimulated
 	{
 		public float speed = 3.5f;
-		public float stoppingDistance;
-		public float angularSpeed = 120;
 		public bool isStopped;
 		[NonSerialized] Vector3? target;
 
 		public Vector3 destination { get => target ?? transform.position; set => target = value; }
-		public bool SetDestination(Vector3 point) { target = point; return true; }
-		public void ResetPath() => target = null;
-		public bool hasPath => target.HasValue;
-		public float remainingDistance => Flat(destination - transform.position).magnitude;
 		public Vector3 velocity { get; set; }
-		public void Warp(Vector3 position) { transform.position = position; target = null; }
 
 		static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
 
@@ -226,7 +215,7 @@ namespace UnityEngine.AI
 			if (!enabled || isStopped || !target.HasValue) { velocity = Vector3.zero; return; }
 			Vector3 pos = transform.position, d = Flat(target.Value - pos);
 			float step = speed * dt;
-			Vector3 next = d.magnitude <= Math.Max(step, stoppingDistance) ? (d.magnitude <= stoppingDistance ? pos : pos + d) : pos + d.normalized * step;
+			Vector3 next = d.magnitude <= step ? pos + d : pos + d.normalized * step;
 			var terrain = Terrain.activeTerrain;
 			if (terrain) next.y = terrain.SampleHeight(next);
 			velocity = dt > 0 ? (next - pos) / dt : Vector3.zero;

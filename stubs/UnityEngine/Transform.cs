@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
@@ -19,7 +19,6 @@ namespace UnityEngine
 		public Transform root => parentTransform is null ? this : parentTransform.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
 		public Vector3 position
 		{
@@ -34,7 +33,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
@@ -66,10 +64,6 @@ namespace UnityEngine
 			foreach (var c in children) if (c.gameObject.name == n) return c;
 			return null;
 		}
-
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 TransformPoint(Vector3 p) => position + rotation * p;
-		public Vector3 InverseTransformPoint(Vector3 p) => Quaternion.Inverse(rotation) * (p - position);
 
 		public void Translate(Vector3 t) => Translate(t, Space.Self);
 
@@ -110,12 +104,6 @@ namespace UnityEngine
 		{
 			Vector3 d = worldPosition - position;
 			if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d);
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; !(t is null); t = t.parentTransform) if (t == p) return true;
-			return false;
 		}
 	}
 

@@ -5,14 +5,11 @@ using UnityEngine.Events;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T>(T arg);
 
 	public class UnityEvent
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void RemoveListener(UnityAction call) => listeners.Remove(call);
-		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke()
 		{
 			foreach (var l in listeners.ToArray())
@@ -22,13 +19,6 @@ namespace UnityEngine.Events
 			}
 		}
 	}
-
-	public class UnityEvent<T>
-	{
-		readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
-		public void AddListener(UnityAction<T> call) => listeners.Add(call);
-		public void Invoke(T arg) { foreach (var l in listeners.ToArray()) l(arg); }
-	}
 }
 
 namespace UnityEngine.UI
@@ -36,7 +26,6 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public RectTransform rectTransform => transform as RectTransform;
 	}
 
 	public class Text : Graphic
@@ -49,7 +38,6 @@ namespace UnityEngine.UI
 
 	public class Selectable : Behaviour
 	{
-		public bool interactable = true;
 	}
 
 	public class Button : Selectable
@@ -65,10 +53,6 @@ namespace UnityEngine.UI
 		float current;
 		public float minValue;
 		public float maxValue = 1;
-		public bool wholeNumbers;
-		public class SliderEvent : UnityEvent<float> { }
-		[System.NonSerialized] SliderEvent changed = new SliderEvent();
-		public SliderEvent onValueChanged { get => changed; set => changed = value; }
 
 		public float value
 		{
@@ -78,7 +62,6 @@ namespace UnityEngine.UI
 				float v = Mathf.Clamp(value, minValue, maxValue);
 				if (v == current) return;
 				current = v;
-				changed.Invoke(v);
 			}
 		}
 	}

@@ -44,7 +44,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled => isEnabled && owner.activeInHierarchy;
 		internal void SetEnabledSilently(bool value) => isEnabled = value;
 	}
 

@@ -22,7 +22,6 @@ namespace UnityEngine
 		public static readonly List<string> Log = new List<string>();
 		public static Action<string> OnLog;
 		public static bool QuitRequested { get; internal set; }
-		public static int FrameCount => frame;
 
 		class Invocation
 		{

@@ -237,6 +237,10 @@ public class GameMaster : MonoBehaviour
 
 	private void PlayAgain ()
     {
+		// A unit played in third person hands the camera and MinimapLight back before it goes.
+		foreach (PlayerControls pc in FindObjectsOfType <PlayerControls> ())
+			if (pc.ThirdPersonMode ())
+				pc.StrategicCamSwitch (false);
 		List <GameObject> allObjects = new List <GameObject> ();
 		SceneManager.GetActiveScene().GetRootGameObjects (allObjects);
 		foreach (GameObject go in allObjects)

@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>Jobs 5, 10, 12 and 15: combat, equipment, items and loot, monsters.</summary>
 public class CombatTests
 {
-	static AdvancedUnitFunctions Warrior() => Spawn("Warrior", new Vector3(-130, 0, -150)).GetComponent<AdvancedUnitFunctions>();
+	internal static AdvancedUnitFunctions Warrior() => Spawn("Warrior", new Vector3(-130, 0, -150)).GetComponent<AdvancedUnitFunctions>();
 
 	/// <summary>A player's unit, set up as UnitCreationProcess does.</summary>
 	static GameObject Spawn(string prefab, Vector3 at)

@@ -109,13 +109,23 @@ public class MatchTests
 		Assert.NotNull(Object.FindObjectOfType<GameMaster>());
 		Assert.NotNull(Object.FindObjectOfType<Terrain>());
 		Assert.Equal(0.2f, Volume());
-		// This time the player wins: the enemy's base falls to damage.
+		// This time the player wins, with a warrior played in third person: the enemy's base falls to damage.
+		var warrior = CombatTests.Warrior();
+		var onScreen = TestScene.Screen(warrior.transform.position + Vector3.up);
+		Host.Click(0, onScreen.x, onScreen.y);
+		Host.Key("Tab", 0);
+		Assert.True(warrior.GetComponent<PlayerControls>().ThirdPersonMode());
 		var enemyBase = TestScene.Agent(2).buildings[0];
 		enemyBase.GetComponent<Healthbar>().Subtract(enemyBase.GetComponent<Healthbar>().value);
 		Host.Wait(1);
 		AssertGameOver();
 		Host.Button("Play Again");
 		Host.Wait(1);
+		// The new match starts in the strategic view, and a click on the terrain logs nothing.
+		Assert.Same(GameMaster.strategicCamera, Camera.main.gameObject);
+		Assert.NotNull(GameMaster.strategicCamera.transform.Find("MinimapLight"));
+		Host.Click(0, 960, 800);
+		TestScene.NoErrors();
 		DestroyOwnBase();
 		AssertGameOver();
 		TestScene.NoErrors();

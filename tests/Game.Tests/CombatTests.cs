@@ -1,25 +1,12 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 /// <summary>Jobs 5, 10, 12 and 15: combat, equipment, items and loot, monsters.</summary>
 public class CombatTests
 {
-	internal static AdvancedUnitFunctions Warrior() => Spawn("Warrior", new Vector3(-130, 0, -150)).GetComponent<AdvancedUnitFunctions>();
-
-	/// <summary>A player's unit, set up as UnitCreationProcess does.</summary>
-	static GameObject Spawn(string prefab, Vector3 at)
-	{
-		var agent = TestScene.Agent(1);
-		var unit = Object.Instantiate(Resources.Load<GameObject>("Units/" + prefab), at, Quaternion.identity);
-		var cf = unit.GetComponent<CommonFunctions>();
-		cf.team = 1; cf.agent = 1; cf.coreController = agent.gameObject;
-		cf.SetColor(agent.color);
-		unit.GetComponent<PlayerOrAISetup>().SetPlayerOrAI(true);
-		agent.units.Add(unit);
-		Host.Frames(2);
-		return unit;
-	}
+	static AdvancedUnitFunctions Warrior() => Spawn("Warrior", -130, -150).GetComponent<AdvancedUnitFunctions>();
 
 	static Monster Monster(Vector3 at)
 	{
@@ -77,7 +64,7 @@ public class CombatTests
 		Assert.Contains(monsters, m => Vector3.Distance(m.transform.position, before[System.Array.IndexOf(monsters, m)]) > 1);
 
 		var monster = Monster(Vector3.zero);
-		var worker = Spawn("Worker", new Vector3(11, 0, 0));
+		var worker = Spawn("Worker", 11, 0);
 		monster.ReceiveDamage(20, worker);
 		Host.Wait(12);
 		Assert.True(worker == null);
@@ -117,7 +104,7 @@ public class CombatTests
 	public void LootBoxGivesItsItemsAndPotionsAreDrunkOrThrownAway()
 	{
 		TestScene.Play();
-		Spawn("Archer", new Vector3(-133, 0, -144)).GetComponent<Archer>().ReceiveDamage(1000, OwnBase);
+		Spawn("Archer", -133, -144).GetComponent<Archer>().ReceiveDamage(1000, OwnBase);
 		Host.Wait(1.5f);
 		var box = TestScene.All<ItemDatabase>().Single();
 		var warrior = Warrior();

@@ -110,10 +110,8 @@ public class MatchTests
 		Assert.NotNull(Object.FindObjectOfType<Terrain>());
 		Assert.Equal(0.2f, Volume());
 		// This time the player wins, with a warrior played in third person: the enemy's base falls to damage.
-		var warrior = CombatTests.Warrior();
-		var onScreen = TestScene.Screen(warrior.transform.position + Vector3.up);
-		Host.Click(0, onScreen.x, onScreen.y);
-		Host.Key("Tab", 0);
+		var warrior = TestScene.Spawn("Warrior", -130, -150);
+		TestScene.Tab(warrior);
 		Assert.True(warrior.GetComponent<PlayerControls>().ThirdPersonMode());
 		var enemyBase = TestScene.Agent(2).buildings[0];
 		enemyBase.GetComponent<Healthbar>().Subtract(enemyBase.GetComponent<Healthbar>().value);

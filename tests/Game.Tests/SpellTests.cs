@@ -1,32 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 /// <summary>Jobs 11 (spells) and 13 (third-person mode), driven through the spell bar and the keys.</summary>
 public class SpellTests
 {
-	// A fighter as a barracks makes it (UnitCreationProcess.MakeUnit).
-	static GameObject Spawn(string type, float x, float z, int team = 1)
-	{
-		var agent = TestScene.Agent(team);
-		var unit = Object.Instantiate(Resources.Load<GameObject>("Units/" + type), new Vector3(x, 0, z), Quaternion.identity);
-		agent.units.Add(unit);
-		var cf = unit.GetComponent<CommonFunctions>();
-		(cf.team, cf.agent, cf.coreController) = (team, agent.agent, agent.gameObject);
-		cf.SetColor(agent.color);
-		unit.GetComponent<PlayerOrAISetup>().SetPlayerOrAI(team == 1);
-		Host.Frames(2);
-		return unit;
-	}
-
-	// Selects the unit with a click and presses Tab.
-	static void Tab(GameObject unit)
-	{
-		var p = TestScene.Screen(unit.transform.position + Vector3.up);
-		Host.Click(0, p.x, p.y);
-		Host.Key("Tab", 0);
-	}
-
 	// The middle of spell bar slot i (drawn at x 376 + 117 i, 117 px square, 58 px above the bottom).
 	static void Spell(int slot, int button = 0) => Host.Click(button, 434 + 117 * slot, 115);
 

@@ -492,7 +492,7 @@ public class PlayerStratControls : Player {
     private void LeftMouseButtonUp() {
         if (Input.GetMouseButtonUp(0)) {
             Vector2 mPos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-            if (!menuClicked && !Contains(mapArea, mPos) && !Contains(menuArea, mPos)) {
+            if (!menuClicked && !mapClicked && !Contains(mapArea, mPos) && !Contains(menuArea, mPos)) {
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                 // A single click counts only if the release lands on the same root object as the
                 // press; otherwise the drag box is applied.

@@ -86,6 +86,9 @@ public class StrategicControlsTests
 		Assert.Contains("Resources:\\n" + TestScene.Agent(1).resources, Host.Show());
 		Host.Wait(1.1f);
 		Assert.DoesNotContain("Insufficient resources", Host.Show());
+		// Pressed on the minimap and released on the terrain: the camera moves, the selection stays.
+		Host.Drag(Psc.mapX + Psc.mapOutlineWidth / 2, Screen.height - Psc.mapY - Psc.mapOutlineHeight / 2, 960, 540);
+		Assert.Equal(new[] { worker }, Selected());
 		TestScene.NoErrors();
 	}
 

@@ -81,12 +81,13 @@ public class WorkerControls : PlayerControls
 							Destroy(outline.GetComponent<Outline>());
 							outline.AddComponent<Rigidbody>().isKinematic = true;
 							cond = false;
-							GetComponent<Worker>().SetBuildingSite(terrainHit.point);
+							GetComponent<Worker>().SetBuildingSite(outline.transform.position);
 							return;
 						}
 					}
-					// An unselected worker drops its pending outline.
-					if(!marked)
+					// An unselected worker drops its pending outline, as does one whose placed
+					// building was dropped or cancelled (its Outline was removed on placement).
+					if(!marked || outline.GetComponent<Outline>() == null)
 					{
 						Destroy(outline);
 						outline = null;

@@ -96,6 +96,20 @@ public class BuildingTests
 		Assert.Equal(500, farm.GetComponent<Healthbar>().value);
 		Assert.True(worker.gameObject.activeSelf);
 		Assert.DoesNotContain(TestScene.All<Smoke>(), s => s.team == 1);
+		// Placed with the cursor off the terrain, the site is still the outline's; short of
+		// resources on arrival, the build is dropped with its outline, and clicks go on.
+		ClickAt(worker.transform.position + new Vector3(0, 1.5f, 0));
+		ClickIcon("Farm");
+		site = worker.transform.position + new Vector3(20, 0, 0);
+		p = TestScene.Screen(site);
+		Host.Command($"mouse {p.x} {p.y}");
+		TestScene.Agent(1).resources = 10;
+		Host.Click(0, 30, 1050);
+		ClickAt(worker.transform.position + new Vector3(0, 1.5f, 0));
+		Host.Wait(3);
+		Assert.True(Vector3.Distance(site, worker.transform.position) < 1.5f);
+		Assert.True(controls.outline == null);
+		ClickAt(site);
 		TestScene.NoErrors();
 	}
 

@@ -10,6 +10,8 @@ public class Tower : Building
 	private GameObject arrow;
 
 	private List <GameObject> targets;
+	// Each enemy collider inside, so that a root leaves targets only with the last of them.
+	private List <Collider> inRange;
 	private Transform shootingPoint;
 
 	
@@ -27,6 +29,7 @@ public class Tower : Building
 		type = BuildingType.Tower;
 		arrow = Resources.Load <GameObject> ("Weapons/BasicArrow");
 		targets = new List <GameObject> ();
+		inRange = new List <Collider> ();
 		shootingPoint = transform.Find ("Head").Find ("Center");
 		// First shot is attempted immediately, then every 2.0 seconds of scaled time.
 		InvokeRepeating ("Attack", 0.0f, 2.0f);
@@ -36,6 +39,8 @@ public class Tower : Building
 	{
 		// Targets are stored by root object, so a unit with several colliders is listed once.
 		Transform root = other.transform.root;
+		if (IsEnemy (root.gameObject) && !inRange.Contains (other))
+			inRange.Add (other);
 		if (IsEnemy (root.gameObject) && !targets.Contains (root.gameObject)) 
 		{
 			targets.Add (root.gameObject);
@@ -44,9 +49,11 @@ public class Tower : Building
 
 	private void OnTriggerExit (Collider other)
 	{
-		// Removing a root that is not listed does nothing, so exits from other colliders are
-		// harmless.
-		targets.Remove (other.transform.root.gameObject);
+		// A root stays while another of its colliders is inside; destroyed colliders send no exit
+		// and are dropped here. Removing a root that is not listed does nothing.
+		inRange.RemoveAll (c => c == null || c == other);
+		if (!inRange.Exists (c => c.transform.root == other.transform.root))
+			targets.Remove (other.transform.root.gameObject);
 	}
 
 	private void Attack ()

@@ -132,6 +132,17 @@ public class BuildingTests
 		for (int i = 0; i < 1000 && TestScene.All<Arrow>().Length == 0; i++) Host.Frames(1);
 		Assert.Single(TestScene.All<Tower>());
 		Assert.Equal(100 - (30 - 5), monster.GetComponent<Healthbar>().value);
+		// Its aggro sphere touches the tower, then leaves it while its body stays in range: it is still shot.
+		var tower = TestScene.All<Tower>()[0].transform.position;
+		monster.transform.position = tower + new Vector3(11, 0, 0);
+		Host.Frames(1);
+		for (int i = 0; i < 100; i++)
+		{
+			monster.transform.position = tower + new Vector3(12.5f, 0, 0);
+			Host.Frames(1);
+		}
+		// A second arrow, less what the monster healed since.
+		Assert.InRange(monster.GetComponent<Healthbar>().value, 100 - 2 * (30 - 5), 60);
 		Assert.Equal(800, sd.resources);
 		Host.Wait(paid + 0.1f - Time.time);
 		Assert.Equal(850, sd.resources);

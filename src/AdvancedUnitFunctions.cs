@@ -120,7 +120,7 @@ public class AdvancedUnitFunctions : BasicUnitFunctions, IDamageObserver, IEngag
 		if(level < maxLevel)
 		{
 			ParticleSystem effect = Instantiate(levelUp, transform) as ParticleSystem;
-			Destroy(effect, 2.0f);
+			Destroy(effect.gameObject, 2.0f);
 			experience -= ((level * 50) + 50);
 			level++;
 			GetComponent<Stats>().LevelUp();

@@ -321,7 +321,8 @@ public class PlayerStratControls : Player {
 
     public void Notify(string text) {
         notifications.text = text;
-        // Each call schedules its own clear, so an earlier timer can blank a newer message early.
+        // A newer message restarts the clear, so an earlier timer cannot blank it early.
+        CancelInvoke("DeleteNotification");
         Invoke("DeleteNotification", 1f);
     }
 

@@ -39,11 +39,12 @@ public class Tower : Building
 	{
 		// Targets are stored by root object, so a unit with several colliders is listed once.
 		Transform root = other.transform.root;
-		if (IsEnemy (root.gameObject) && !inRange.Contains (other))
-			inRange.Add (other);
-		if (IsEnemy (root.gameObject) && !targets.Contains (root.gameObject)) 
+		if (IsEnemy (root.gameObject))
 		{
-			targets.Add (root.gameObject);
+			if (!inRange.Contains (other))
+				inRange.Add (other);
+			if (!targets.Contains (root.gameObject))
+				targets.Add (root.gameObject);
 		}
 	}
 

@@ -48,7 +48,7 @@ public class AIMain : AI
 						foreach (var unit in availableUnits)
 						{
 							float rand = Random.Range(0f, 1f);
-							if (rand <= (float)needed / (float)available)
+							if (rand <= (float)needed / available)
 							{
 								unit.GetComponent<UnitAI>().GoToClosest(enemyPositions);
 								added++;

@@ -119,7 +119,7 @@ public class AdvancedUnitFunctions : BasicUnitFunctions, IDamageObserver, IEngag
 	{
 		if(level < maxLevel)
 		{
-			ParticleSystem effect = Instantiate(levelUp, transform) as ParticleSystem;
+			ParticleSystem effect = Instantiate(levelUp, transform);
 			Destroy(effect.gameObject, 2.0f);
 			experience -= ((level * 50) + 50);
 			level++;

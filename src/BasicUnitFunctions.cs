@@ -61,7 +61,7 @@ public class BasicUnitFunctions : CommonFunctions
 
 	public void DisplayText(string toDisplay, Color color)
 	{
-		GameObject newText = Instantiate(text, canvas) as GameObject;
+		GameObject newText = Instantiate(text, canvas);
 		newText.transform.GetChild(0).LookAt(GameMaster.currentCamera.transform);
 		newText.transform.GetChild(0).RotateAround(newText.transform.GetChild(0).position, newText.transform.GetChild(0).up, 180f);
 		UnityEngine.UI.Text txt = newText.GetComponentInChildren<UnityEngine.UI.Text>();

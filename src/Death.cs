@@ -10,7 +10,7 @@ public class Death : MonoBehaviour
 	/// </summary>
 	private void Die()
 	{
-		GameObject deathClone = GameObject.Instantiate(lootBox, transform.position, transform.rotation) as GameObject;
+		GameObject deathClone = GameObject.Instantiate(lootBox, transform.position, transform.rotation);
 		Material deathMat = deathClone.transform.Find("LootBox").GetComponent<Renderer>().material;
 		Color deathColor = transform.root.GetComponent<CommonFunctions>().color;
 		deathMat.color = GameMaster.GetNewColor(deathMat.color, deathColor);

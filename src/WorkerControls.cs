@@ -121,7 +121,7 @@ public class WorkerControls : PlayerControls
 	
 	public void SetOutline(GameObject prefab)
 	{
-		outline = (GameObject)Instantiate(prefab);
+		outline = Instantiate(prefab);
 	}
 
 	/// <summary>

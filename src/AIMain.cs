@@ -73,8 +73,7 @@ public class AIMain : AI
 		int num = 0;
 		foreach (var building in sc.buildings)
 		{
-			var temp = building.GetComponent<Building>();
-			if (temp.type == type)
+			if (building.GetComponent<Building>().type == type)
 			{
 				num++;
 			}
@@ -87,8 +86,7 @@ public class AIMain : AI
 		int num = 0;
 		foreach (var unit in sc.units)
 		{
-			var temp = unit.GetComponent<BasicUnitFunctions>();
-			if (temp.type == type)
+			if (unit.GetComponent<BasicUnitFunctions>().type == type)
 			{
 				num++;
 			}

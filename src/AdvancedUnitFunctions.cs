@@ -255,7 +255,6 @@ public class AdvancedUnitFunctions : BasicUnitFunctions, IDamageObserver, IEngag
 	/// </summary>
 	public List<IIcon> RemoveAllItems() 
 	{
-		int itemCount = 0;
 		List<IIcon> toReturn = new List<IIcon>();
 		for(int i = 0; i < slots.Count; i++)
 		{
@@ -264,7 +263,6 @@ public class AdvancedUnitFunctions : BasicUnitFunctions, IDamageObserver, IEngag
 				slots[i].owner = null;
 				toReturn.Add(slots[i]);
 				slots[i] = null;
-				itemCount++;
 			}
 		}
 		return toReturn;

@@ -28,15 +28,13 @@ public class Barracks : UnitCreatorBuilding
 	/// </summary>
 	public override void SetStats()
 	{
-		List<BaseStat> stats;
-		var temp = new List<BaseStat>();
-		temp.Add(new BaseStat(0, "Armour"));
-		temp.Add(new BaseStat(1000, "Health"));
-		temp.Add(new BaseStat(25, "HealRate"));
-		temp.Add(new BaseStat(400, "Cost"));
-		temp.Add(new BaseStat(25, "BuildingTime"));
-		temp.Add(new BaseStat(100, "Exp"));
-		stats = temp;
+		var stats = new List<BaseStat>();
+		stats.Add(new BaseStat(0, "Armour"));
+		stats.Add(new BaseStat(1000, "Health"));
+		stats.Add(new BaseStat(25, "HealRate"));
+		stats.Add(new BaseStat(400, "Cost"));
+		stats.Add(new BaseStat(25, "BuildingTime"));
+		stats.Add(new BaseStat(100, "Exp"));
 		GetComponent<Stats>().SetStats(stats);
 	}
 }

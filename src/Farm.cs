@@ -47,16 +47,14 @@ public class Farm : Building
 	/// </summary>
 	public override void SetStats()
 	{
-		List<BaseStat> stats;
-		var temp = new List<BaseStat>();
-		temp.Add(new BaseStat(0, "Armour"));
-		temp.Add(new BaseStat(500, "Health"));
-		temp.Add(new BaseStat(0, "Speed"));
-		temp.Add(new BaseStat(25, "HealRate"));
-		temp.Add(new BaseStat(200, "Cost"));
-		temp.Add(new BaseStat(10, "BuildingTime"));
-		temp.Add(new BaseStat(20, "Exp"));
-		stats = temp;
+		var stats = new List<BaseStat>();
+		stats.Add(new BaseStat(0, "Armour"));
+		stats.Add(new BaseStat(500, "Health"));
+		stats.Add(new BaseStat(0, "Speed"));
+		stats.Add(new BaseStat(25, "HealRate"));
+		stats.Add(new BaseStat(200, "Cost"));
+		stats.Add(new BaseStat(10, "BuildingTime"));
+		stats.Add(new BaseStat(20, "Exp"));
 		GetComponent<Stats>().SetStats(stats);
 	}
 }

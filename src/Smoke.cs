@@ -118,15 +118,13 @@ public class Smoke : Building, IDamageObserver
     /// </summary>
     public override void SetStats()
     {
-        List<BaseStat> stats;
-        var temp = new List<BaseStat>();
-        temp.Add(new BaseStat(0, "Armour"));
-        temp.Add(new BaseStat(0, "Health"));
-        temp.Add(new BaseStat(0, "HealRate"));
-        temp.Add(new BaseStat(0, "Cost"));
-        temp.Add(new BaseStat(0, "BuildingTime"));
-        temp.Add(new BaseStat(0, "Exp"));
-        stats = temp;
+        var stats = new List<BaseStat>();
+        stats.Add(new BaseStat(0, "Armour"));
+        stats.Add(new BaseStat(0, "Health"));
+        stats.Add(new BaseStat(0, "HealRate"));
+        stats.Add(new BaseStat(0, "Cost"));
+        stats.Add(new BaseStat(0, "BuildingTime"));
+        stats.Add(new BaseStat(0, "Exp"));
         GetComponent<Stats>().SetStats(stats);
     }
 	

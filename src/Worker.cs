@@ -80,7 +80,7 @@ public class Worker : BasicUnitFunctions, IEngage
             smoke = Instantiate(Resources.Load<GameObject>("Buildings/Smoke"), transform.position, Quaternion.identity);
 
             GameObject miniMapIcon = toBuild.transform.Find("MinimapIcon").gameObject;
-            GameObject miniMapIconClone = Instantiate(miniMapIcon, smoke.transform);
+            Instantiate(miniMapIcon, smoke.transform);
             Smoke smokeScript = smoke.GetComponent<Smoke>();
             smokeScript.coreController = coreController;
             smokeScript.team = team;

@@ -6,9 +6,9 @@ public class ArrowTip:MonoBehaviour
 	private void OnTriggerEnter(Collider col){
 		// Trigger colliders such as aggro spheres are ignored.
 		if(!col.isTrigger){
-		   Transform temp=col.transform.root;
+		   Transform root=col.transform.root;
 		   // Hits on the shooter's own hierarchy do not stop the arrow.
-		   if(temp.gameObject!=exception){
+		   if(root.gameObject!=exception){
 		    	transform.parent.GetComponent<Rigidbody>().velocity=Vector3.zero;	 
 	 	    	}
 		    }

@@ -81,9 +81,9 @@ public class BasicStaff : MonoBehaviour, IMidRangeWeapon, IRangeWeapon, IWeapon
         // rotation.
         if (target != Vector3.zero)
         {
-            Vector3 toTarget = projectileSpawn.position;
-            Quaternion rotation = Quaternion.LookRotation((target - toTarget).normalized);
-            GameObject projectileCreated = Instantiate<GameObject>(projectile, toTarget, rotation);
+            Vector3 spawnPosition = projectileSpawn.position;
+            Quaternion rotation = Quaternion.LookRotation((target - spawnPosition).normalized);
+            GameObject projectileCreated = Instantiate<GameObject>(projectile, spawnPosition, rotation);
             projectileCreated.GetComponent<MagicBall>().exception = transform.root.gameObject;
             WeaponEnd weaponEnd = projectileCreated.GetComponent<WeaponEnd>();
             // Damage from the staff's projectile only applies in third-person mode.

@@ -33,14 +33,14 @@ public class BasicSword : MonoBehaviour, IWeapon
 
     public void Toggle3rdPersonMode(bool flag)
     {
-        WeaponEnd temp = transform.Find("Tip").GetComponent<WeaponEnd>();
-        temp.enabled = flag;
+        WeaponEnd tip = transform.Find("Tip").GetComponent<WeaponEnd>();
+        tip.enabled = flag;
         if (flag)
         {
             // Team and Power are read each time third-person mode turns on, so stat changes apply
             // from the next toggle.
-            temp.team = transform.root.GetComponent<BasicUnitFunctions>().team;
-            temp.damage = transform.root.GetComponent<Stats>().GetStat("Power");
+            tip.team = transform.root.GetComponent<BasicUnitFunctions>().team;
+            tip.damage = transform.root.GetComponent<Stats>().GetStat("Power");
         }
     }
 

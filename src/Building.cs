@@ -25,8 +25,8 @@ public class Building : CommonFunctions
 	{
 		color = c;
 		transform.Find("MinimapIcon").GetComponent<SpriteRenderer>().color = c;
-		Renderer[] tempArr = GetComponentsInChildren<Renderer>();
-		foreach (var comp in tempArr)
+		Renderer[] renderers = GetComponentsInChildren<Renderer>();
+		foreach (var comp in renderers)
 		{
 			comp.material.color = GetNewColor(comp.material.color);
 		}

@@ -207,17 +207,17 @@ public class Equipment : MonoBehaviour
     /// </summary>
     public List<IIcon> RemoveAllEquipment()
     {
-        List<IIcon> stuff = new List<IIcon>();
+        List<IIcon> removedItems = new List<IIcon>();
     	for(int i=0;i<parts.Count;i++){
 		if (parts[i] != null)
         	{
             		Destroy(equippedItems[i]);
             		unitStats.RemoveStatBonuses(parts[i].stats);
             		parts[i].equipped = false;
-            		stuff.Add(parts[i]);
+            		removedItems.Add(parts[i]);
             		this.parts[i] = null;
         	}
 	}
-	return stuff;
+	return removedItems;
     }
 }

@@ -35,11 +35,11 @@ public class Farm : Building
 	void MakeResources()
 	{
 		coreController.GetComponent<StrategicData>().resources += toGenerate;
-		var tempText = Instantiate(text, canvas);
-		tempText.GetComponentInChildren<Text>().color = Color.white;
-		tempText.GetComponentInChildren<Text>().text = "+" + toGenerate;
+		var label = Instantiate(text, canvas);
+		label.GetComponentInChildren<Text>().color = Color.white;
+		label.GetComponentInChildren<Text>().text = "+" + toGenerate;
 		// The label is removed just before a second passes.
-		Destroy(tempText, 0.95f);
+		Destroy(label, 0.95f);
 	}
 
 	/// <summary>

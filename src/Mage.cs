@@ -48,7 +48,7 @@ public class Mage : AdvancedUnitFunctions
 
     public override void SetStats()
     {
-        List<BaseStat> stuff = new List<BaseStat>
+        List<BaseStat> baseStats = new List<BaseStat>
         {
             new BaseStat(12, "Power", 0.3f),
             new BaseStat(12, "Armour", 0.1f),
@@ -61,6 +61,6 @@ public class Mage : AdvancedUnitFunctions
             new BaseStat(30, "BuildingTime"),
             new BaseStat(20, "Exp", 0.5f)            
         };
-        GetComponent<Stats>().SetStats(stuff);
+        GetComponent<Stats>().SetStats(baseStats);
     }
 }

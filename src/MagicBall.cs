@@ -14,10 +14,10 @@ public class MagicBall:MonoBehaviour
 		// Trigger colliders and the caster's own hierarchy are passed through; any other hit
 		// explodes.
 		if(!col.isTrigger){
-		   Transform temp=col.transform.root;
-		    if(temp.gameObject!=exception){
-			GameObject boom1=Instantiate(boomEffect,transform.position,Quaternion.identity);
-			Destroy(boom1,1);				   
+		   Transform root=col.transform.root;
+		    if(root.gameObject!=exception){
+			GameObject boom=Instantiate(boomEffect,transform.position,Quaternion.identity);
+			Destroy(boom,1);				   
 			Destroy(gameObject);
 		    	}
 		    }

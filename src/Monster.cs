@@ -75,7 +75,7 @@ public class Monster : AdvancedUnitFunctions
 
     public override void SetStats()
     {
-        List<BaseStat> stuff = new List<BaseStat>
+        List<BaseStat> baseStats = new List<BaseStat>
         {
             new BaseStat(30, "Power", 0.2f),
             new BaseStat(5, "Armour", 0.2f),
@@ -89,6 +89,6 @@ public class Monster : AdvancedUnitFunctions
             new BaseStat(20, "Exp", 0.5f)
 
         };
-        GetComponent<Stats>().SetStats(stuff);
+        GetComponent<Stats>().SetStats(baseStats);
     }
 }

@@ -512,9 +512,9 @@ public class PlayerStratControls : Player {
                     // Every own unit is re-evaluated, so units outside the box are deselected;
                     // inactive units are never selected.
                     foreach (GameObject unit in sc.units) {
-                        Vector2 tmpPos = GameMaster.currentCamera.GetComponent<Camera>().WorldToScreenPoint(unit.transform.position);
-                        tmpPos.y = Screen.height - tmpPos.y;
-                        if (unit.activeSelf && Contains(markedArea, tmpPos)) {
+                        Vector2 screenPos = GameMaster.currentCamera.GetComponent<Camera>().WorldToScreenPoint(unit.transform.position);
+                        screenPos.y = Screen.height - screenPos.y;
+                        if (unit.activeSelf && Contains(markedArea, screenPos)) {
                             ToggleUnitSelection(unit, true);
                         } else {
                             ToggleUnitSelection(unit, false);
@@ -563,9 +563,9 @@ public class PlayerStratControls : Player {
                         descr = CreateDescr(slots[i * 3 + j], 25);
 
                         // Shifts the 200px tooltip left so it stays within the right screen edge.
-                        float tmp = mousePos.x + 200 - Screen.width; // Tooltip window x position too big
-                        tmp = tmp >= 0 ? tmp : 0;
-                        GUI.Box(new Rect(mousePos.x - tmp, mousePos.y - 150, 200, 150), descr);
+                        float overflow = mousePos.x + 200 - Screen.width; // Tooltip window x position too big
+                        overflow = overflow >= 0 ? overflow : 0;
+                        GUI.Box(new Rect(mousePos.x - overflow, mousePos.y - 150, 200, 150), descr);
                         break;
                     }
                 }

@@ -131,8 +131,8 @@ public class Smoke : Building, IDamageObserver
     public void AddStatBonus(int value, string name)
     {
         Stats stats = GetComponent<Stats>();
-        var _stats = new List<BaseStat>();
-        _stats.Add(new BaseStat(value, name));
-        stats.AddStatBonuses(_stats);
+        var bonuses = new List<BaseStat>();
+        bonuses.Add(new BaseStat(value, name));
+        stats.AddStatBonuses(bonuses);
     }
 }

@@ -107,14 +107,14 @@ public class Tower : Building
 	
 	public override void SetStats ()
 	{
-		List <BaseStat> s = new List <BaseStat>();
-		s.Add (new BaseStat (30,  "Power"));
-		s.Add (new BaseStat (0,   "Armour"));
-		s.Add (new BaseStat (600, "Health"));
-		s.Add (new BaseStat (25,  "HealRate"));
-		s.Add (new BaseStat (200, "Cost"));
-		s.Add (new BaseStat (15,  "BuildingTime"));
-		s.Add (new BaseStat (40,  "Exp"));
-		GetComponent <Stats>().SetStats (s);
+		List <BaseStat> stats = new List <BaseStat>();
+		stats.Add (new BaseStat (30,  "Power"));
+		stats.Add (new BaseStat (0,   "Armour"));
+		stats.Add (new BaseStat (600, "Health"));
+		stats.Add (new BaseStat (25,  "HealRate"));
+		stats.Add (new BaseStat (200, "Cost"));
+		stats.Add (new BaseStat (15,  "BuildingTime"));
+		stats.Add (new BaseStat (40,  "Exp"));
+		GetComponent <Stats>().SetStats (stats);
 	}
 }

@@ -26,7 +26,7 @@ public class Warrior : AdvancedUnitFunctions
 
     public override void SetStats()
     {
-        List<BaseStat> stuff = new List<BaseStat>
+        List<BaseStat> baseStats = new List<BaseStat>
         {
             new BaseStat(13, "Power", 0.3f),
             new BaseStat(12, "Armour", 0.1f),
@@ -40,6 +40,6 @@ public class Warrior : AdvancedUnitFunctions
             new BaseStat(20, "Exp", 0.5f)
 
         };
-        GetComponent<Stats>().SetStats(stuff);
+        GetComponent<Stats>().SetStats(baseStats);
     }
 }

@@ -152,8 +152,8 @@ public class Worker : BasicUnitFunctions, IEngage
     public override void SetColor(Color c)
     {
         base.SetColor(c);
-        ParticleSystem shit = GetComponentInChildren<ParticleSystem>();
-        var col = shit.colorOverLifetime;
+        ParticleSystem particles = GetComponentInChildren<ParticleSystem>();
+        var col = particles.colorOverLifetime;
         col.enabled = true;
         Gradient grad = new Gradient();
         // The particles fade from black to the team colour blended two-thirds toward white; for
@@ -164,7 +164,7 @@ public class Worker : BasicUnitFunctions, IEngage
 
     public override void SetStats()
     {
-        List<BaseStat> stuff = new List<BaseStat>
+        List<BaseStat> baseStats = new List<BaseStat>
         {
             new BaseStat(0, "Power"),
             new BaseStat(0, "Armour"),
@@ -177,6 +177,6 @@ public class Worker : BasicUnitFunctions, IEngage
             new BaseStat(10, "BuildingTime"),
             new BaseStat(10, "Exp")
         };
-        GetComponent<Stats>().SetStats(stuff);
+        GetComponent<Stats>().SetStats(baseStats);
     }
 }

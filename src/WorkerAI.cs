@@ -63,12 +63,12 @@ public class WorkerAI : AI
 
 	void Build(string type)
 	{
-		GameObject temp = Resources.Load<GameObject>("Buildings/" + type);
+		GameObject building = Resources.Load<GameObject>("Buildings/" + type);
 		// Stats are set on the prefab so the cost can be read before instantiation.
-		temp.GetComponent<CommonFunctions>().SetStats();
-		if (main.sc.CheckResources(temp.GetComponent<Stats>().GetStat("Cost")))
+		building.GetComponent<CommonFunctions>().SetStats();
+		if (main.sc.CheckResources(building.GetComponent<Stats>().GetStat("Cost")))
 		{
-			GetComponent<Worker>().toBuild = temp;
+			GetComponent<Worker>().toBuild = building;
 			Vector3 location = main.GetRandomLocation();
 			int attempts = 20;
 			// Up to 21 further tries; attempts reaching -1 means no free spot was found and

@@ -17,7 +17,7 @@ public class Building : CommonFunctions
 
 	public override void Terminate()
 	{
-		stratControls.buildings.Remove(gameObject);
+		strategicData.buildings.Remove(gameObject);
 		Destroy(gameObject);
 	}
 

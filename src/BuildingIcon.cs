@@ -41,7 +41,7 @@ public class BuildingIcon : IIcon {
 				GameObject building = Resources.Load <GameObject> ("Buildings/" + Regex.Replace (entityName, " ", string.Empty));
 				building.GetComponent <CommonFunctions>().SetStats ();
 				// Resources are only checked here, not subtracted.
-				if (owner.GetComponent <CommonFunctions>().stratControls.CheckResources (building.GetComponent <Stats>().GetStat ("Cost")))
+				if (owner.GetComponent <CommonFunctions>().strategicData.CheckResources (building.GetComponent <Stats>().GetStat ("Cost")))
 				{
 					owner.GetComponent <Worker>().toBuild = building;
 					owner.GetComponent <WorkerControls>().

@@ -11,7 +11,7 @@ public abstract class CommonFunctions : PlayerOrAISetup
 	public int agent;
 	public Color color;
 	public List<IIcon> slots;
-	public StrategicData stratControls;
+	public StrategicData strategicData;
 	List<IDamageObserver> observers;
 
 	protected void Start()
@@ -24,7 +24,7 @@ public abstract class CommonFunctions : PlayerOrAISetup
 		}
 		if (coreController != null)
 		{
-			stratControls = coreController.GetComponent<StrategicData>();
+			strategicData = coreController.GetComponent<StrategicData>();
 		}
 		observers = new List<IDamageObserver>();
 	}

@@ -24,7 +24,7 @@ public class DestructionIcon : IIcon
 		if (button)
         {
 			// Refund is integer division, e.g. cost 200 returns 66.
-			owner.GetComponent <CommonFunctions>().stratControls.resources += owner.GetComponent <Stats> ().GetStat ("Cost")/3;
+			owner.GetComponent <CommonFunctions>().strategicData.resources += owner.GetComponent <Stats> ().GetStat ("Cost")/3;
 			owner.GetComponent <Building> ().Terminate ();
         }
     }

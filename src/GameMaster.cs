@@ -42,7 +42,7 @@ public class GameMaster : MonoBehaviour
 	private Button quitButton3;
 	private Slider volume;
 
-	private Transform mManager;
+	private Transform music;
 
 	private List <StrategicData> agents;
 	private List <GameObject> exceptions;
@@ -65,7 +65,7 @@ public class GameMaster : MonoBehaviour
 		InitializeButtons ();
 		volume = settings.transform.GetChild(1).GetComponent <Slider>();
 		// Volume is copied from the slider every frame in Update.
-		mManager = Instantiate (Resources.Load <Transform> ("OtherPrefabs/Music"), transform.position, Quaternion.identity);
+		music = Instantiate (Resources.Load <Transform> ("OtherPrefabs/Music"), transform.position, Quaternion.identity);
 		
 		agents = new List <StrategicData>();
 		// Must run before any agents or monsters exist, so only the menu scene's roots survive
@@ -76,7 +76,7 @@ public class GameMaster : MonoBehaviour
 
 	private void Update()
     {
-		mManager.GetComponent <AudioSource>().volume = volume.value;
+		music.GetComponent <AudioSource>().volume = volume.value;
 		if (Input.GetKeyDown (KeyCode.Escape))
         {
 			// Escape pauses when running; while paused it resumes only during play, so the

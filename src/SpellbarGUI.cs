@@ -20,10 +20,10 @@ public class SpellbarGUI : Player {
 
     private void Start() {
         base.Start();
-        var pc = GetComponent<BasicUnitFunctions>().coreController.GetComponent<PlayerStratControls>();
+        var psc = GetComponent<BasicUnitFunctions>().coreController.GetComponent<PlayerStratControls>();
         // The bar spans from five pixels right of the minimap to five pixels left of the menu.
-        barX = pc.mapX + pc.mapOutlineWidth + 5; // 5 is margin
-        barLength = pc.menuX - barX - 5; // 5 is the same margin, as in the line above
+        barX = psc.mapX + psc.mapOutlineWidth + 5; // 5 is margin
+        barLength = psc.menuX - barX - 5; // 5 is the same margin, as in the line above
 
         spellbar = GetComponent<Spellbar>();
     }

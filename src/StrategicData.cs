@@ -24,15 +24,15 @@ public class StrategicData : PlayerOrAISetup
 	void SetUpBase()
 	{
 		// Spawned as a child for its position, then detached so it lives independently.
-		var false_base = Instantiate(Resources.Load<GameObject>("Buildings/Base"), transform);
-		false_base.transform.parent = null;
-		false_base.transform.position = GameMaster.OnTopOfTerrain(false_base.transform.position);
-		false_base.GetComponent<Building>().coreController = gameObject;
-		false_base.GetComponent<Building>().team = team;
-		false_base.GetComponent<Building>().agent = agent;
-		false_base.GetComponent<Building>().SetColor(color);
-		false_base.GetComponent<PlayerOrAISetup>().SetPlayerOrAI(PlayerOrAI());
-		buildings.Add(false_base);
+		var newBase = Instantiate(Resources.Load<GameObject>("Buildings/Base"), transform);
+		newBase.transform.parent = null;
+		newBase.transform.position = GameMaster.OnTopOfTerrain(newBase.transform.position);
+		newBase.GetComponent<Building>().coreController = gameObject;
+		newBase.GetComponent<Building>().team = team;
+		newBase.GetComponent<Building>().agent = agent;
+		newBase.GetComponent<Building>().SetColor(color);
+		newBase.GetComponent<PlayerOrAISetup>().SetPlayerOrAI(PlayerOrAI());
+		buildings.Add(newBase);
 		finishedSettingUp = true;
 	}
 

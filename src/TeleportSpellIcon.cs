@@ -73,7 +73,7 @@ public class TeleportSpellIcon : ISpellIcon, IIcon
 		float currentDistance;
 		GameObject closestBuilding = null;
 		
-		foreach (GameObject building in owner.GetComponent <CommonFunctions> ().stratControls.buildings)
+		foreach (GameObject building in owner.GetComponent <CommonFunctions> ().strategicData.buildings)
 		{
 			currentDistance = Vector3.Distance (owner.transform.position, building.transform.position);
 			if (currentDistance < bestDistance)

@@ -7,21 +7,21 @@ using System.Collections;
 public class UnitCreationProcess : MonoBehaviour 
 {
 	private bool inProgress;
-	private GameObject unitType;
+	private GameObject unitPrefab;
 	private UnitCreatorBuilding ucb;
 	private int creationTime;
 	private IIcon icon;
 
 	public UnitCreationProcess () {}
 
-	public void SetParams (GameObject unitType, UnitCreatorBuilding ucb, IIcon i)
+	public void SetParams (GameObject unitPrefab, UnitCreatorBuilding ucb, IIcon icon)
 	{
 		this.ucb = ucb;
-		this.unitType = unitType;
-		icon = i;
+		this.unitPrefab = unitPrefab;
+		this.icon = icon;
 		inProgress = false;
 		// Build time is read once here, in seconds, as an integer.
-		creationTime = ucb.GetStat (unitType, "BuildingTime");
+		creationTime = ucb.GetStat (unitPrefab, "BuildingTime");
 	}
 
 	public void AddUnit ()
@@ -42,8 +42,8 @@ public class UnitCreationProcess : MonoBehaviour
 			// meanwhile.
 			if (icon.count > 0) {
 				icon.count--;
-				GameObject newUnit = Instantiate (unitType, transform.root.Find ("SpawnPoint"));
-				ucb.stratControls.units.Add (newUnit);
+				GameObject newUnit = Instantiate (unitPrefab, transform.root.Find ("SpawnPoint"));
+				ucb.strategicData.units.Add (newUnit);
 				// Spawned under SpawnPoint for its position, then detached so it does not move
 				// with the building.
 				newUnit.transform.parent = null;
@@ -64,6 +64,6 @@ public class UnitCreationProcess : MonoBehaviour
 		// Refunds the full cost; nothing here stops count going below zero when the queue is
 		// already empty.
 		icon.count--;
-		ucb.ReturnResources (ucb.GetStat (unitType, "Cost"));
+		ucb.ReturnResources (ucb.GetStat (unitPrefab, "Cost"));
 	}
 }

@@ -35,9 +35,9 @@ public class UnitCreatorBuilding : Building
 	public void CreateUnit (UnitType id)
 	{
 		// Cost is paid up front; StopCreating returns it.
-		if (stratControls.CheckResources (unitCosts [id]))
+		if (strategicData.CheckResources (unitCosts [id]))
 		{
-			stratControls.SubtractResources (unitCosts[id]);
+			strategicData.SubtractResources (unitCosts[id]);
 			unitCreationProcesses [id].AddUnit();
 		}
 
@@ -55,6 +55,6 @@ public class UnitCreatorBuilding : Building
 
 	public void ReturnResources (int amount)
 	{
-		stratControls.resources += amount;
+		strategicData.resources += amount;
 	}
 }

@@ -75,7 +75,7 @@ public class Worker : BasicUnitFunctions, IEngage
         int buildingTime = toBuild.GetComponent<Stats>().GetStat("BuildingTime");
         int cost = toBuild.GetComponent<Stats>().GetStat("Cost");
         // If resources are short the build is dropped and the worker stays active.
-        if (GetComponent<CommonFunctions>().stratControls.CheckResources(cost))
+        if (GetComponent<CommonFunctions>().strategicData.CheckResources(cost))
         {
             smoke = Instantiate(Resources.Load<GameObject>("Buildings/Smoke"), transform.position, Quaternion.identity);
 
@@ -93,7 +93,7 @@ public class Worker : BasicUnitFunctions, IEngage
             // before it is finished.
             smokeScript.AddStatBonus(cost, "Cost");
             smokeScript.AddStatBonus(toBuild.GetComponent<Stats>().GetStat("Exp"), "Exp");
-            GetComponent<BasicUnitFunctions>().stratControls.SubtractResources(cost);
+            GetComponent<BasicUnitFunctions>().strategicData.SubtractResources(cost);
             if (PlayerOrAI())
             {
                 coreController.GetComponent<PlayerStratControls>().ToggleUnitSelection(gameObject, false);
@@ -126,7 +126,7 @@ public class Worker : BasicUnitFunctions, IEngage
             // Moves the worker 5 units along z so it does not spawn inside the new building.
             transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z + 5);
             gameObject.SetActive(true);
-            stratControls.buildings.Add(createdBuilding);
+            strategicData.buildings.Add(createdBuilding);
             if (!PlayerOrAI())
             {
                 GetComponent<WorkerAI>().IncreaseRadius();

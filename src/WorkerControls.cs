@@ -8,7 +8,7 @@ public class WorkerControls : PlayerControls
 {
 	public GameObject outline;
 	private LayerMask hitlayers;
-	private bool cond;
+	private bool canPlace;
 
 	private Gradient highlightGrad;
 	private ParticleSystem.MinMaxGradient normalGrad;
@@ -69,9 +69,9 @@ public class WorkerControls : PlayerControls
 					{
 						outline.transform.position = GameMaster.OnTopOfTerrain(terrainHit.point);
 					}
-					// cond is false on the frame the outline is created, so the click that chose
+					// canPlace is false on the frame the outline is created, so the click that chose
 					// the building cannot also place it.
-					if(Input.GetMouseButtonDown(0) && cond && outline.GetComponent<Outline>().Buildable())
+					if(Input.GetMouseButtonDown(0) && canPlace && outline.GetComponent<Outline>().Buildable())
 					{
 						PlayerStratControls stratControls = GetComponent<Worker>().coreController.GetComponent<PlayerStratControls>();
 						if(!stratControls.menuClicked && !stratControls.mapClicked)
@@ -80,7 +80,7 @@ public class WorkerControls : PlayerControls
 							// checks, and the outline is no longer moved by physics.
 							Destroy(outline.GetComponent<Outline>());
 							outline.AddComponent<Rigidbody>().isKinematic = true;
-							cond = false;
+							canPlace = false;
 							GetComponent<Worker>().SetBuildingSite(outline.transform.position);
 							return;
 						}
@@ -93,13 +93,13 @@ public class WorkerControls : PlayerControls
 						outline = null;
 					}
 
-					cond = true;
+					canPlace = true;
 				}
 	
 				if(Input.GetMouseButtonDown(1) && marked)
 				{
 					Destroy(outline);
-					cond = false;
+					canPlace = false;
 					return;
 				}
 			}

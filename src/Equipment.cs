@@ -12,11 +12,11 @@ public class Equipment : MonoBehaviour
     /// bodyPart of 9 or more throws.
     /// </summary>
     public List<IEquippable> parts;
-    private const int top = 1;
-    private const int lhand = 3;
-    private const int body = 4;
-    private const int rhand = 5;
-    private const int trinket = 7;
+    private const int top = (int)BodyPart.Top;
+    private const int lhand = (int)BodyPart.LHand;
+    private const int body = (int)BodyPart.Body;
+    private const int rhand = (int)BodyPart.RHand;
+    private const int trinket = (int)BodyPart.Trinket;
     /// <summary>
     /// Only the five slot keys below exist here, so a bodyPart outside them throws
     /// KeyNotFoundException in Equip.

@@ -351,12 +351,12 @@ public class GameMaster : MonoBehaviour
 		float newX, newZ, hypotenuse, adjacentSide;
 		// Cos takes radians while eulerAngles.x is in degrees, so this line converts as the two
 		// below do.
-		hypotenuse = strategicCamera.transform.position.y / Mathf.Cos(0.017453292f * strategicCamera.transform.rotation.eulerAngles.x);
+		hypotenuse = strategicCamera.transform.position.y / Mathf.Cos(Mathf.Deg2Rad * strategicCamera.transform.rotation.eulerAngles.x);
 		adjacentSide = Mathf.Sqrt(Mathf.Pow(hypotenuse, 2) - Mathf.Pow(strategicCamera.transform.position.y, 2));
 		// Moves the camera in the ground plane so that, along its yaw, it sits adjacentSide behind
-		// the target; 0.017453292 converts degrees to radians.
-		newX = target.position.x - Mathf.Sin (0.017453292f * strategicCamera.transform.rotation.eulerAngles.y) * adjacentSide;
-		newZ = target.position.z - Mathf.Cos (0.017453292f * strategicCamera.transform.rotation.eulerAngles.y) * adjacentSide;
+		// the target.
+		newX = target.position.x - Mathf.Sin (Mathf.Deg2Rad * strategicCamera.transform.rotation.eulerAngles.y) * adjacentSide;
+		newZ = target.position.z - Mathf.Cos (Mathf.Deg2Rad * strategicCamera.transform.rotation.eulerAngles.y) * adjacentSide;
 		strategicCamera.transform.position = new Vector3(newX, strategicCamera.transform.position.y, newZ);
 	}
 

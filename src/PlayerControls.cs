@@ -190,22 +190,22 @@ public class PlayerControls : Player {
 		if (flag)
 		{
 			// reduce size
-			hpRect.sizeDelta = new Vector2(hpRect.sizeDelta.x / 2, hpRect.sizeDelta.y / 2);
+			hpRect.sizeDelta = new Vector2(hpRect.sizeDelta.x / barAdjustment, hpRect.sizeDelta.y / barAdjustment);
 			// move up
 			hpRect.anchoredPosition = new Vector2(hpRect.anchoredPosition.x, 
-				hpRect.anchoredPosition.y - 10);
+				hpRect.anchoredPosition.y - anchorAdjustment);
 			// reduce size
-			mpRect.sizeDelta = new Vector2(mpRect.sizeDelta.x / 2, mpRect.sizeDelta.y / 2);
+			mpRect.sizeDelta = new Vector2(mpRect.sizeDelta.x / barAdjustment, mpRect.sizeDelta.y / barAdjustment);
 		}
 		else // scale up
 		{
 			// increase size
-			hpRect.sizeDelta = new Vector2(hpRect.sizeDelta.x * 2, hpRect.sizeDelta.y * 2);
+			hpRect.sizeDelta = new Vector2(hpRect.sizeDelta.x * barAdjustment, hpRect.sizeDelta.y * barAdjustment);
 			// move down
 			hpRect.anchoredPosition = new Vector2(hpRect.anchoredPosition.x, 
-				hpRect.anchoredPosition.y + 10);
+				hpRect.anchoredPosition.y + anchorAdjustment);
 			// increase size
-			mpRect.sizeDelta = new Vector2(mpRect.sizeDelta.x * 2, mpRect.sizeDelta.y * 2);
+			mpRect.sizeDelta = new Vector2(mpRect.sizeDelta.x * barAdjustment, mpRect.sizeDelta.y * barAdjustment);
 		}
 	}
 

@@ -89,7 +89,7 @@ public class Smoke : Building, IDamageObserver
         amount = 10;
         // Ten-point steps over maxHealth give time*10/maxHealth per step; 25 seconds for 1000
         // health is 0.25 s each.
-        time = time * 10 / maxHealth;
+        time = time * amount / maxHealth;
         AddStatBonus(maxHealth, "Health");
         health = GetComponent<Healthbar>();
         // Starting at 1 rather than 0 keeps the site from counting as empty and being destroyed.

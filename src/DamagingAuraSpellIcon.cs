@@ -19,7 +19,7 @@ public class DamagingAuraSpellIcon : ISpellIcon, IIcon
 			" which damages nearby enemies. Keeps draining mana while active." +
 			"\n\nCost: " + cost + "MP";
 		this.owner = caster;
-		this.aura = Resources.Load <GameObject> ("Spells/" + "DamagingAuraEffect");
+		this.aura = Resources.Load <GameObject> ("Spells/DamagingAuraEffect");
 		this.auraList = new List <GameObject> ();
     }
 

@@ -49,8 +49,6 @@ public class GameMaster : MonoBehaviour
 
 	private bool cursorVisibility;
 
-	public GameMaster() {}
-
 	private void Start() 
 	{
 		terrain = FindObjectOfType <Terrain>();

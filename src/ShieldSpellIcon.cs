@@ -20,7 +20,7 @@ public class ShieldSpellIcon : ISpellIcon, IIcon
 			stats[0].GetBaseValue () + ". Keeps draining mana while active." +
 			"\n\nCost: " + cost + "MP";
 		this.owner = caster;
-		this.shieldEffect = Resources.Load <GameObject> ("Spells/" + "ShieldEffect");
+		this.shieldEffect = Resources.Load <GameObject> ("Spells/ShieldEffect");
     }
 
 	public string entityName       { get; set; }

@@ -15,8 +15,8 @@ public class TeleportSpellIcon : ISpellIcon, IIcon
 		this.description = "Teleports the caster to the closest building owned by this player." +
 			"\n\nCost: " + cost + "MP";
 		this.owner = caster;
-		this.effect1 = Resources.Load <GameObject> ("Spells/" + "TeleportEffect1");
-		this.effect2 = Resources.Load <GameObject> ("Spells/" + "TeleportEffect2");
+		this.effect1 = Resources.Load <GameObject> ("Spells/TeleportEffect1");
+		this.effect2 = Resources.Load <GameObject> ("Spells/TeleportEffect2");
     }
 
 	public string entityName       { get; set; }

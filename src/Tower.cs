@@ -14,9 +14,6 @@ public class Tower : Building
 	private List <Collider> inRange;
 	private Transform shootingPoint;
 
-	
-	public Tower() {}
-
 	private void Awake()
 	{
 		// Stats are set in Awake so they exist before any Start that reads them.

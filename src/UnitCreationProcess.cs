@@ -12,8 +12,6 @@ public class UnitCreationProcess : MonoBehaviour
 	private int creationTime;
 	private IIcon icon;
 
-	public UnitCreationProcess () {}
-
 	public void SetParams (GameObject unitPrefab, UnitCreatorBuilding ucb, IIcon icon)
 	{
 		this.ucb = ucb;

@@ -9,8 +9,6 @@ public class UnitCreatorBuilding : Building
 
 	private Dictionary <UnitType,int>           unitCosts;
 	private Dictionary <UnitType,UnitCreationProcess> unitCreationProcesses;
-	
-	public UnitCreatorBuilding () {}
 
 	// Start is called before the first frame update
 	protected new void Start()

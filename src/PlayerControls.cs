@@ -3,7 +3,7 @@ using UnityEngine.AI;
 
 public class PlayerControls : Player {
 
-	public bool marked; // set in UnitFactionScript
+	public bool marked; // set in PlayerStratControls
 	private AdvancedUnitFunctions advancedF;
 	private GameObject highlight; // small green circle at player's feet
 	private ItemDatabaseGUI displayedDatabase;

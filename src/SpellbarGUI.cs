@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SpellbarGUI : Player {
 
-    public bool draw; // when BasicUnitFunctions variable pLocal is true, then draw = true;
+    public bool draw; // set by PlayerControls: true in third person, except in the aim camera
     public bool clicked;
 
     private string descr; // spell description;

@@ -86,9 +86,9 @@ public class AdvancedUnitFunctions : BasicUnitFunctions, IDamageObserver, IEngag
 		base.Update();
 		if(target != null)
 		{
-			Quaternion lookOnLook = Quaternion.LookRotation(target.position - transform.position);
+			Quaternion lookRotation = Quaternion.LookRotation(target.position - transform.position);
 			float time = Time.deltaTime * GetComponent<Stats>().GetStat("Speed");
-			transform.rotation = Quaternion.Lerp(transform.rotation, lookOnLook, time);
+			transform.rotation = Quaternion.Lerp(transform.rotation, lookRotation, time);
 			float dist = TrueDistance(target);
 			// Inside attackDistance the unit halts and attacks; between that and fleeRadius it
 			// chases; beyond that it gives up, except on buildings.

@@ -69,8 +69,8 @@ public class WorkerControls : PlayerControls
 					{
 						outline.transform.position = GameMaster.OnTopOfTerrain(terrainHit.point);
 					}
-					// canPlace is false on the frame the outline is created, so the click that chose
-					// the building cannot also place it.
+					// canPlace is false on the frame the outline is created, so the click that
+					// chose the building cannot also place it.
 					if(Input.GetMouseButtonDown(0) && canPlace && outline.GetComponent<Outline>().Buildable())
 					{
 						PlayerStratControls stratControls = GetComponent<Worker>().coreController.GetComponent<PlayerStratControls>();
